@@ -5,8 +5,8 @@ using System.Linq;
 using Photon.Pun;
 using Photon.Realtime;
 using UnityEngine;
+using static Scenes;
 
-const float Step = 0.1f;
 Scenes scenes = new Scenes(args.Length > 0 ? args[0] : "");
 Engine.Frame(Step);
 scenes.connection.OnClick_Connect();
@@ -52,14 +52,6 @@ Run(0.5f);
 Console.WriteLine($"{scenes.houses[1].name} stopped blinking: {scenes.houses[1].GetComponent<Renderer>().material.color}");
 LineRenderer line = scenes.circle.GetComponent<LineRenderer>();
 Console.WriteLine($"Circle: {line.positionCount} points, {line.GetPosition(0)} {line.GetPosition(1)}..., colour {line.material.color}");
-
-void Run(float seconds)
-{
-    for (int frame = 0; frame < Math.Round(seconds / Step); frame++)
-    {
-        Engine.Frame(Step);
-    }
-}
 
 void Show(string what)
 {

@@ -1,4 +1,6 @@
-// The game's two scenes and its player prefab, built in code as Unity would load them. The tests use them too.
+// The game's two scenes and its player prefab, built in code as Unity would load them, and the frames that run
+// them. The tests use them too.
+using System;
 using Photon.Pun;
 using TMPro;
 using UnityEngine;
@@ -8,6 +10,7 @@ using UnityEngine.UI;
 public class Scenes
 {
     public const int GroundLayer = 8;
+    public const float Step = 0.1f;
     public string loadedScene;
     public ConectionPlayer connection;
     public GameManager game;
@@ -27,6 +30,14 @@ public class Scenes
         connection.usernameInput.text = userName;
         connection.buttonText = new GameObject("Connect Text").AddComponent<TMP_Text>();
         connection.buttonText.text = "Connect";
+    }
+
+    public static void Run(float seconds)
+    {
+        for (int frame = 0; frame < Math.Round(seconds / Step); frame++)
+        {
+            Engine.Frame(Step);
+        }
     }
 
     void BuildMultiplayer(string sceneName)

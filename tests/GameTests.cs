@@ -5,10 +5,10 @@ using Photon.Pun;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static Scenes;
 
 public class GameTests
 {
-    const float Step = 0.1f;
     static readonly Color HouseColour = new Color(0.6f, 0.4f, 0.2f);
     readonly StringWriter log = new StringWriter();
     Scenes scenes;
@@ -22,14 +22,6 @@ public class GameTests
         PhotonNetwork.NickName = "";
         PlayerManager.colorAssigned = new bool[4];
         Console.SetOut(log);
-    }
-
-    void Run(float seconds)
-    {
-        for (int frame = 0; frame < Math.Round(seconds / Step); frame++)
-        {
-            Engine.Frame(Step);
-        }
     }
 
     void Play(bool solidHouse = true)
