@@ -12,7 +12,7 @@ public class BlinkEffect : MonoBehaviour
     private Porcentaje porcentajeScript;
 
     private bool isBlinking = false;
-    private bool playerNearby = false;
+    private int playersNearby = 0;
     private bool isPainted = false;
     private Color playerColor;
     private PlayerManager playerManager;
@@ -66,7 +66,7 @@ public class BlinkEffect : MonoBehaviour
             objRenderer.material.color = Color.Lerp(originalColor, blinkColor, lerpValue);
         }
 
-        if (playerNearby && !isPainted)
+        if (playersNearby > 0 && !isPainted)
         {
             playerStayTime += Time.deltaTime;
             if (playerStayTime >= requiredStayTime)
@@ -86,7 +86,7 @@ public class BlinkEffect : MonoBehaviour
     {        
         if (other.CompareTag("Player") && !isPainted)
         {
-            playerNearby = true;
+            playersNearby++;
             playerManager = other.GetComponent<PlayerManager>();
             if (playerManager != null)
             {
@@ -103,8 +103,8 @@ public class BlinkEffect : MonoBehaviour
     {
         if (other.CompareTag("Player"))
         {
-            playerNearby = false;
-            if (porcentajeScript != null)
+            playersNearby--;
+            if (porcentajeScript != null && playersNearby <= 0)
             {
                 porcentajeScript.StopFilling();
             }

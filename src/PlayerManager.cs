@@ -39,11 +39,13 @@ public class PlayerManager : MonoBehaviourPunCallbacks
     private void SetPlayerColor(float r, float g, float b)
     {
         playerColor = new Color(r, g, b);
+        playerIndex = System.Array.IndexOf(playerColors, playerColor);
+        colorAssigned[playerIndex] = true;
     }
 
     private void AssignCounter()
     {
-        for (int i = 0; i < counterTexts.Length; i++)
+        for (int i = playerIndex; i < counterTexts.Length; i++)
         {
             if (counterTexts[i] != null && !counterTexts[i].gameObject.activeSelf)
             {

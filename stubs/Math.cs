@@ -90,7 +90,6 @@ public static class Mathf
     public static float Cos(float f) => (float)Math.Cos(f);
     public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 
-    // Goes up from 0 to length and back down, again and again, as t grows.
     public static float PingPong(float t, float length)
     {
         float place = t % (2 * length);

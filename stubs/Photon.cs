@@ -46,7 +46,7 @@ public static class PhotonNetwork
     public static Room CurrentRoom;
     public static Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>();
 
-    public static Player[] PlayerList => CurrentRoom == null ? new Player[0] : CurrentRoom.Players.ToArray();
+    public static Player[] PlayerList => CurrentRoom.Players.ToArray();
 
     public static void ConnectUsingSettings() => Callbacks(c => c.OnConnectedToMaster());
 

@@ -12,9 +12,8 @@ public class Rigidbody : Component
 {
     public Vector3 linearVelocity;
     public RigidbodyConstraints constraints;
-    public float mass = 1f;
 
-    public void AddForce(Vector3 force, ForceMode mode) => linearVelocity = linearVelocity + force * (1f / mass);
+    public void AddForce(Vector3 force, ForceMode mode) => linearVelocity = linearVelocity + force;
 }
 
 public class Collider : Component

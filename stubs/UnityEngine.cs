@@ -46,7 +46,6 @@ public static class Engine
 
     public static T[] Active<T>() => objects.Where(o => o.activeSelf).SelectMany(o => o.components).OfType<T>().ToArray();
 
-    // Fills a private [SerializeField] field, as loading a scene does.
     public static void SetField(object target, string field, object value) => target.GetType().GetField(field, Members).SetValue(target, value);
 
     internal static void Call(object target, string method, params object[] arguments) => target.GetType().GetMethod(method, Members)?.Invoke(target, arguments);

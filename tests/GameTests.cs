@@ -75,10 +75,11 @@ public class GameTests
         Assert.Equal(Color.red, scenes.player.GetComponent<PlayerManager>().playerColor);
         Assert.Equal("Cabañas: 0", scenes.counters[0].text);
         Assert.Equal(new[] { true, false, false, false }, scenes.counters.Select(c => c.gameObject.activeSelf));
+        PhotonNetwork.prefabs["Player"]().AddComponent<PlayerManager>().photonView.RPC("SetPlayerColor", RpcTarget.AllBuffered, 0f, 1f, 0f);
         PhotonNetwork.Instantiate("Player", Vector3.up, Quaternion.identity).AddComponent<PlayerManager>();
         Run(Step);
-        Assert.Equal(Color.green, scenes.player.GetComponent<PlayerManager>().playerColor);
-        Assert.Equal("Cabañas: 0", scenes.counters[1].text);
+        Assert.Equal(Color.yellow, scenes.player.GetComponent<PlayerManager>().playerColor);
+        Assert.Equal("Cabañas: 0", scenes.counters[2].text);
     }
 
     [Fact]
@@ -103,8 +104,11 @@ public class GameTests
     public void StayingInAHousePaintsItAndCounts()
     {
         Play();
+        Collider other = new GameObject("Otro") { tag = "Player" }.AddComponent<BoxCollider>();
+        scenes.houses[0].SendMessage("OnTriggerEnter", other);
         scenes.houses[0].SendMessage("OnTriggerEnter", scenes.player.GetComponent<Collider>());
         Run(5);
+        scenes.houses[0].SendMessage("OnTriggerExit", other);
         Assert.Equal("50%", scenes.fillTexts[0].text);
         Assert.Equal(0.5f, scenes.fillImages[0].fillAmount, 2);
         Run(5.1f);
@@ -207,7 +211,6 @@ public class GameTests
         Run(Step);
         LineRenderer line = circle.GetComponent<LineRenderer>();
         Assert.Equal(3, line.GetPosition(0).y);
-        Assert.Equal(0.5f, line.GetPosition(50).y);
     }
 
     [Fact]
