@@ -203,11 +203,11 @@ public class GameTests
     [Fact]
     public void CirclePointsBesideTheTerrainStayAtTheObjectsHeight()
     {
-        GameObject ground = new GameObject("Ground") { layer = 8 };
+        GameObject ground = new GameObject("Ground") { layer = GroundLayer };
         ground.AddComponent<BoxCollider>().size = new Vector3(4, 1, 40);
         DashedCircleOnMesh circle = new GameObject("Circle").AddComponent<DashedCircleOnMesh>();
         circle.transform.position = new Vector3(0, 3, 0);
-        circle.terrainLayer = 1 << 8;
+        circle.terrainLayer = 1 << GroundLayer;
         Run(Step);
         LineRenderer line = circle.GetComponent<LineRenderer>();
         Assert.Equal(3, line.GetPosition(0).y);
