@@ -53,7 +53,7 @@ public struct LayerMask
 
 public static class Physics
 {
-    public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(new Ray(origin, direction), out RaycastHit hit, maxDistance, ~0);
+    public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(new Ray(origin, direction), out _, maxDistance, ~0);
 
     public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
     {
